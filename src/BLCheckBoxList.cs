@@ -222,7 +222,7 @@ namespace PelveNex
 		  script = "<script type=\"text/javascript\">\r\n" +
 		           "<!--\r\n  var obj =  document.getElementById('" + this.ClientID + "'); " +
 		           "\r\n  if(obj != null) " +
-               "\r\n\t{\r\n\t\talert('" + string.Format("{0}\\r{1}", Name + "请确认：", AlertMessages.Replace("'", "‘")) + "'); " +
+               "\r\n\t{\r\n\t\talert('" + string.Format("{0}\\r{1}", Name.Replace("'", "‘") + "请确认：", AlertMessages.Replace("'", "‘")) + "'); " +
 		           "\r\n\r\t}\r\n// -->\r\n</script>\r\n";
 		  this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(),
           System.Guid.NewGuid().ToString(), script);
