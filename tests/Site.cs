@@ -7,7 +7,6 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace BLControls.Tests
 {
@@ -44,7 +43,7 @@ namespace BLControls.Tests
                     if (Client.GetAsync("").Result.StatusCode == HttpStatusCode.OK)
                         break;
                 }
-                catch (AggregateException) when (i < 300) { }
+                catch (AggregateException) { }
                 if (run.HasExited || i >= 300)
                     throw new InvalidOperationException("the example site did not start");
                 Thread.Sleep(1000);
