@@ -13,10 +13,10 @@ namespace PelveNex
 	/// Calendar 的摘要说明。
 	/// </summary>
 	[DefaultProperty("Text")]
-	[ToolboxData("<{0}:BLCalendar runat=\"server\"  DateFormat=\"%Y-%m-%d %H:%M:%S\" ></{0}:Calendar>")]
+	[ToolboxData("<{0}:BLCalendar runat=\"server\"  DateFormat=\"%Y-%m-%d %H:%M:%S\" ></{0}:BLCalendar>")]
 	public class BLCalendar : System.Web.UI.WebControls.Image
 	{
-		private string _DateFormat;
+		private string _DateFormat = "%Y-%m-%d %H:%M:%S";
 		private string _SourcePath;
 		private string _TargetBox;
 

@@ -232,7 +232,7 @@ namespace PelveNex
                     this.Page.SetFocus(this);
                     IsValid = false;
                 }
-                else if (RegularExpression.Trim().Length > 0
+                else if (str.Length > 0 && RegularExpression.Trim().Length > 0
                     && !Regex.IsMatch(str, RegularExpression))
                 {
                     ErrorMessage = string.Format("'{0}' 验证不通过", _Name);
@@ -257,8 +257,8 @@ namespace PelveNex
         {
             get
             {
-                // Throws when nothing is selected, because SelectedItem is then null.
-                return this.SelectedItem.Text;
+                // Reads as an empty string when nothing is selected, like SelectedValue.
+                return this.SelectedItem == null ? "" : this.SelectedItem.Text;
             }
         }
 
@@ -276,7 +276,8 @@ namespace PelveNex
             {
                 // This renames the selected item's text and does not change which item is
                 // selected.
-                this.SelectedItem.Text = value;
+                if (this.SelectedItem != null)
+                    this.SelectedItem.Text = value;
             }
         }
 

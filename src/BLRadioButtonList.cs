@@ -211,7 +211,7 @@ namespace PelveNex
           IsValid = false;
         }
 		// Validate against RegularExpression
-		else if(RegularExpression.Trim().Length > 0
+		else if(str.Length > 0 && RegularExpression.Trim().Length > 0
 			&& !Regex.IsMatch(str, RegularExpression))
 		{
           ErrorMessage = string.Format("'{0}' 验证不通过", _Name);
@@ -237,7 +237,7 @@ namespace PelveNex
     {
       get
       {
-        return this.SelectedItem.Text;
+        return this.SelectedItem == null ? "" : this.SelectedItem.Text;
       }
     }
 
@@ -253,7 +253,8 @@ namespace PelveNex
     {
       set
       {
-        this.SelectedItem.Text = value;
+        if (this.SelectedItem != null)
+          this.SelectedItem.Text = value;
       }
     }
 

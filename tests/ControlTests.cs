@@ -40,6 +40,7 @@ namespace BLControls.Tests
             Assert.Equal(1, Count(page, "theme.css"));
             Assert.Contains("inputField    : \"Note\"", page);
             Assert.Contains("inputField    : \"Pic\"", page);
+            Assert.Contains("ifFormat    : \"%Y-%m-%d %H:%M:%S\"", page);
         }
 
         [Fact]
@@ -115,6 +116,12 @@ namespace BLControls.Tests
         {
             string page = site.Post("", "Submit=Submit", "Day=2026-12-13", "Kind=G", "Tags$0=R", "Size=L");
             Assert.Contains("<span id=\"Result\">Green=G Red=R Large=L</span>", page);
+        }
+
+        [Fact]
+        public void ListsWithNothingChosenReadAnEmptyName()
+        {
+            Assert.Contains("<span id=\"Picked\">[]</span>", site.Post("tests/Rules.aspx", "Go=Go"));
         }
 
         [Fact]

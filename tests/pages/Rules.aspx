@@ -13,6 +13,7 @@ void Page_Load(object sender, EventArgs e)
 void Go_Click(object sender, EventArgs e)
 {
     Result.Text = IsValid ? "valid" : "invalid";
+    Picked.Text = "[" + Checks.GetTypeName + Quoted.GetTypeName + "]";
 }
 </script>
 <html>
@@ -28,6 +29,7 @@ void Go_Click(object sender, EventArgs e)
   <bl:BLRadioButtonList id="Quoted" runat="server" strType="x' or Type='Size"/>
   <asp:Button id="Go" runat="server" Text="Go" OnClick="Go_Click"/>
   <asp:Label id="Result" runat="server"/>
+  <asp:Label id="Picked" runat="server"/>
 </form>
 </body>
 </html>
