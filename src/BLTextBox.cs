@@ -27,7 +27,7 @@ namespace PelveNex
         private string _RegularExpression = "";
         private bool _Valid = true;
 
-        #region ...
+        #region Properties
 
         /// <summary>
         /// 错误信息
